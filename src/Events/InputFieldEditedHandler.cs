@@ -1,0 +1,4 @@
+namespace CYDAVIK.UIServices.V1.Events
+{
+    public delegate void InputFieldEditedHandler(object sender, InputFieldEditedEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace CYDAVIK.UIServices.V1.Events
+{
+    public delegate void InputFieldValueSubmittedHandler(object sender, InputFieldValueSubmittedEventArgs e);
+}
