@@ -8,6 +8,10 @@ namespace CYDAVIK.UIServices.V1.Interfaces
 		T GetTextSetting<T>() where T : ITextSetting;
 	}
 	
+	public interface ITextSetting
+	{
+	}
+
 	public interface ITextSetting<T> : ITextSetting
 	{
 		T Value { get; set; }

@@ -4,6 +4,10 @@ namespace CYDAVIK.UIServices.V1.Interfaces.Components
 {
     namespace PooledScrollRect
     {
+        public interface IPooledScrollRectDataModel
+        {
+        }
+
         public interface IPooledScrollRectDataModelProvider
         {
             int NumItems { get; }
