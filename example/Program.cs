@@ -3,9 +3,14 @@
  * classes, steps the engine's frames and prints what each job returns.
  */
 using System;
+using System.Linq;
+using CYDAVIK.KrakenIoc.Core.V1;
+using CYDAVIK.KrakenIoc.Core.V1.Interfaces;
 using CYDAVIK.LogServices.Interfaces.V1.Interfaces;
 using CYDAVIK.LogServices.V1.Core;
 using CYDAVIK.UIServices.V1.Core;
+using CYDAVIK.UIServices.V1.Exceptions;
+using CYDAVIK.UIServices.V1.Interfaces;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -18,6 +23,7 @@ namespace Example
         public static void Main()
         {
             Cursors();
+            Views();
         }
 
         static CursorData MakeCursor(string name, int size, float hotSpotX, float hotSpotY)
@@ -68,6 +74,60 @@ namespace Example
             Console.WriteLine("Button active again, HasActiveBinding: " + service.HasActiveBinding);
             Object.Destroy(button);
             Console.WriteLine("Button destroyed, HasBinding(Button): " + service.HasBinding(button));
+        }
+
+        static void PrintShop(string how, ShopController controller)
+        {
+            ShopView view = controller.ShopView;
+            Console.WriteLine(how + ": " + controller.GetType().Name + " on " + view.name + ", config " + controller.Config.Currency);
+            Console.WriteLine("  Header: " + view.Header.name + "; Title: " + view.Title.text + "; Badge: " + view.Badge.Count
+                + "; BadgeController: " + view.BadgeController.GetType().Name + " on " + view.BadgeController.name);
+            Console.WriteLine("  Items: " + string.Join(", ", view.Items.Select(i => i.name))
+                + "; ItemLabels: " + string.Join(", ", view.ItemLabels.Select(l => l.text)) + "; Footer: " + view.Footer.text);
+        }
+
+        static void Views()
+        {
+            Console.WriteLine();
+            Console.WriteLine("== Views (jobs 9-11)");
+            IContainer container = new Container();
+            var injector = new ViewInjector();
+            container.Bind<IViewInjector>(injector);
+            container.Bind<ILogService>(Log);
+            container.Bind(new ShopConfig { Currency = "gold" });
+            var factory = container.ResolveWithCategory<ViewFactory>(null, null);
+            container.Bind<IViewFactory>(factory);
+            Context.GetContext(typeof(ShopContext)).Container.Bind(new ShopConfig { Currency = "gems" });
+
+            injector.AddInjectionRule(new LogRule("global"));
+            injector.AddInjectionRule<ShopView>(new LogRule("ShopView's"));
+            var strategy = new ShopViewStrategy();
+            factory.AddViewStrategy(strategy);
+            factory.Link<ShopController, ShopView>();
+            factory.Link<BadgeController, BadgeView>();
+            factory.SetInjectConfig<ShopView>("Header/Title", "WideTitle", "wide");
+
+            ShopController shop = factory.Create<ShopController>();
+            PrintShop("Create through the strategy", shop);
+            PrintShop("Create with view category wide", factory.Create<ShopController>(null, "wide"));
+            PrintShop("Create on an existing GameObject", factory.Create<ShopController>(strategy.Create(typeof(ShopView), null)));
+            ShopView existingView = strategy.Create(typeof(ShopView), null).AddComponent<ShopView>();
+            PrintShop("Create for an existing view", factory.Create<ShopController, ShopView>(existingView));
+
+            factory.Link<ScopedShopController, ShopView>().Scoped<ShopContext>();
+            PrintShop("Create scoped to ShopContext", factory.Create<ScopedShopController>());
+
+            try
+            {
+                factory.Create<UnlinkedController>("admin", "wide");
+            }
+            catch (MissingViewControllerLinkException e)
+            {
+                Console.WriteLine("Create<UnlinkedController>: " + e.GetType().Name + " for " + e.ViewControllerType.Name
+                    + ", controller category " + e.ViewControllerCategory + ", view category " + e.ViewCategory);
+            }
+
+            Object.Destroy(shop.gameObject);
         }
     }
 }

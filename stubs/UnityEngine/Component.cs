@@ -14,6 +14,13 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
 
+        /// <summary>A component's name is its GameObject's.</summary>
+        public override string name
+        {
+            get { return gameObject.name; }
+            set { gameObject.name = value; }
+        }
+
         public Transform transform
         {
             get { return gameObject.transform; }

@@ -14,7 +14,7 @@ namespace UnityEngine
     {
         internal bool _destroyed;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         public static implicit operator bool(Object obj)
         {
