@@ -12,6 +12,7 @@ using CYDAVIK.UIServices.V1.Core;
 using CYDAVIK.UIServices.V1.Exceptions;
 using CYDAVIK.UIServices.V1.Interfaces;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Object = UnityEngine.Object;
 
 namespace Example
@@ -22,8 +23,9 @@ namespace Example
 
         public static void Main()
         {
-            Cursors();
+            CursorService cursorService = Cursors();
             Views();
+            CursorUnderPointer(cursorService);
         }
 
         static CursorData MakeCursor(string name, int size, float hotSpotX, float hotSpotY)
@@ -36,7 +38,7 @@ namespace Example
             return Cursor.appliedTexture != null ? Cursor.appliedTexture.name + " at " + Cursor.appliedHotSpot : "the system cursor";
         }
 
-        static void Cursors()
+        static CursorService Cursors()
         {
             Console.WriteLine("== Cursors (jobs 1-3)");
             var resolver = new CursorResolver(Log);
@@ -74,6 +76,7 @@ namespace Example
             Console.WriteLine("Button active again, HasActiveBinding: " + service.HasActiveBinding);
             Object.Destroy(button);
             Console.WriteLine("Button destroyed, HasBinding(Button): " + service.HasBinding(button));
+            return service;
         }
 
         static void PrintShop(string how, ShopController controller)
@@ -128,6 +131,58 @@ namespace Example
             }
 
             Object.Destroy(shop.gameObject);
+        }
+
+        static RectTransform MakeRect(string name, Transform parent, float x, float y, float width, float height)
+        {
+            var gameObject = new GameObject(name, typeof(RectTransform));
+            var rectTransform = (RectTransform)gameObject.transform;
+            rectTransform.SetParent(parent, false);
+            rectTransform.anchorMin = Vector2.zero;
+            rectTransform.anchorMax = Vector2.zero;
+            rectTransform.pivot = Vector2.zero;
+            rectTransform.anchoredPosition = new Vector2(x, y);
+            rectTransform.sizeDelta = new Vector2(width, height);
+            return rectTransform;
+        }
+
+        static void Frame(string what, float x, float y, bool pressed)
+        {
+            Input.mousePosition = new Vector3(x, y, 0f);
+            Input.SetMouseButton(0, pressed);
+            PlayerLoop.Step();
+            Console.WriteLine("frame " + Time.frameCount + ", " + what + ": " + Shown());
+        }
+
+        static void CursorUnderPointer(CursorService service)
+        {
+            Console.WriteLine();
+            Console.WriteLine("== Cursor under the pointer (job 4)");
+            service.CursorResolver.AddCursorData("link", MakeCursor("link-32", 32, 6f, 0f));
+            service.CursorResolver.AddCursorData("grab", MakeCursor("grab-32", 32, 16f, 16f));
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            RectTransform canvas = MakeRect("Canvas", null, 0f, 0f, 800f, 600f);
+            canvas.gameObject.AddComponent<Canvas>();
+            RectTransform button = MakeRect("Button", canvas, 100f, 100f, 200f, 50f);
+            MakeRect("Label", button, 10f, 5f, 180f, 40f);
+            RectTransform icon = MakeRect("Icon", canvas, 400f, 100f, 50f, 50f);
+            service.BindCustomCursor(button.gameObject, new CursorBinding("link", CursorBindingType.Hover));
+            service.BindCustomCursor(button.gameObject, new CursorBinding("grab", CursorBindingType.Drag));
+            service.Bind(icon.gameObject);
+
+            IContainer container = new Container();
+            container.Bind<ICursorService>(service);
+            container.Bind<ICursorResolver>(service.CursorResolver);
+            container.Bind<ICursorSortingStrategy, CursorSortingStrategy>();
+            var input = container.ResolveWithCategory<CursorInputService>(new GameObject("CursorInput"), null);
+
+            Frame("over the Button's Label", 150f, 120f, false);
+            Frame("pressed there", 150f, 120f, true);
+            Frame("moved while pressed", 170f, 125f, true);
+            Frame("released over no bound object", 700f, 500f, false);
+            Frame("over the Icon (no custom binding)", 420f, 120f, false);
+            input.SetEnabled(false);
+            Frame("SetEnabled(false), moved over the Label", 150f, 120f, false);
         }
     }
 }

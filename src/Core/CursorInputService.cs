@@ -2,9 +2,9 @@
  * Each frame, tracks the left mouse button and pointer, raycasts the user interface under the
  * pointer through Unity's current EventSystem, and applies a cursor through the injected cursor
  * service. Update runs CheckMouseState, then Process, then ResetForFrame, in that fixed order.
- * Only the topmost hit is examined: a bound target gets its custom binding for the hover, click or
- * drag state, or else the resolver's default for that state. Every other case uses the service's
- * default cursor.
+ * Only the topmost hit is examined: the bound object at it or above it gets its custom binding for
+ * the hover, click or drag state, or else the resolver's default for that state. Every other case
+ * uses the service's default cursor.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -207,18 +207,19 @@ namespace CYDAVIK.UIServices.V1.Core
     }
 
     /// <summary>
-    /// Only the first result decides the cursor: if the topmost hit has no binding, the default
-    /// cursor is applied even when a lower hit has one.
+    /// Only the first result decides the cursor: if neither the topmost hit nor any of its parents
+    /// has a binding, the default cursor is applied even when a lower hit has one.
     /// </summary>
     void HandleRaycastTargets(List<RaycastResult> raycastResults)
     {
       // only handle cursors when raycast has targets
       if (raycastResults.Count() > 0)
       {
-        // check for valid gameobject
-        if (_cursorService.HasBinding(raycastResults[0].gameObject))
+        // find the bound gameobject at the topmost hit or above it, e.g. a button under its label
+        GameObject boundGameObject = GetCursorBoundGameObjectInParentRecursive(raycastResults[0].gameObject);
+        if (null != boundGameObject)
         {
-          HandleRaycastTarget(raycastResults[0]);
+          HandleRaycastTarget(boundGameObject);
         }
         else
         {
@@ -233,13 +234,13 @@ namespace CYDAVIK.UIServices.V1.Core
       }
     }
 
-    void HandleRaycastTarget(RaycastResult raycastResult)
+    void HandleRaycastTarget(GameObject boundGameObject)
     {
       // determine cursor state for current frame
-      CursorBindingType cursorBindingType = GetCursorStateForObject(raycastResult.gameObject);
+      CursorBindingType cursorBindingType = GetCursorStateForObject(boundGameObject);
 
       // determine cursor based on CursorState
-      SetCursorByType(raycastResult.gameObject, cursorBindingType);
+      SetCursorByType(boundGameObject, cursorBindingType);
     }
 
     /// <summary>

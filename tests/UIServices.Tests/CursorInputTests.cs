@@ -1,0 +1,95 @@
+using CYDAVIK.KrakenIoc.Core.V1;
+using CYDAVIK.KrakenIoc.Core.V1.Interfaces;
+using CYDAVIK.UIServices.V1.Core;
+using CYDAVIK.UIServices.V1.Interfaces;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace UIServices.Tests
+{
+    public class CursorInputTests : SceneTest
+    {
+        readonly CursorService _service;
+        readonly CursorInputService _input;
+        readonly GameObject _button;
+
+        public CursorInputTests()
+        {
+            var resolver = new CursorResolver(null);
+            foreach (string name in new[] { "pointer", "press", "link", "grab" })
+            {
+                resolver.AddCursorData(name, new CursorData(new Texture2D(32, 32) { name = name }, Vector2.zero, CursorMode.Auto));
+            }
+            resolver.SetDefaultCursor("pointer", CursorBindingType.Hover);
+            resolver.SetDefaultCursor("press", CursorBindingType.Click);
+            _service = new CursorService(resolver);
+
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            RectTransform canvas = Rect("Canvas", null, 0f, 0f, 800f, 600f);
+            _button = Rect("Button", canvas, 100f, 100f, 200f, 50f).gameObject;
+            Rect("Label", _button.transform, 10f, 5f, 100f, 40f);
+            _service.BindCustomCursor(_button, new CursorBinding("link", CursorBindingType.Hover));
+            _service.BindCustomCursor(_button, new CursorBinding("grab", CursorBindingType.Drag));
+
+            IContainer container = new Container();
+            container.Bind<ICursorService>(_service);
+            container.Bind<ICursorResolver>(resolver);
+            container.Bind<ICursorSortingStrategy, CursorSortingStrategy>();
+            _input = container.ResolveWithCategory<CursorInputService>(new GameObject("Input"), null);
+        }
+
+        static RectTransform Rect(string name, Transform parent, float x, float y, float width, float height)
+        {
+            var rectTransform = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
+            rectTransform.SetParent(parent, false);
+            rectTransform.anchorMin = rectTransform.anchorMax = rectTransform.pivot = Vector2.zero;
+            rectTransform.anchoredPosition = new Vector2(x, y);
+            rectTransform.sizeDelta = new Vector2(width, height);
+            return rectTransform;
+        }
+
+        static string Frame(float x, float y, bool pressed)
+        {
+            Input.mousePosition = new Vector3(x, y, 0f);
+            Input.SetMouseButton(0, pressed);
+            PlayerLoop.Step();
+            return Cursor.appliedTexture != null ? Cursor.appliedTexture.name : null;
+        }
+
+        [Fact]
+        public void ThePointerOverABoundButtonsLabelAppliesItsHoverCursor()
+        {
+            Assert.Equal("link", Frame(150f, 120f, false));
+        }
+
+        [Fact]
+        public void APressIsClickAndMovingWhileHeldIsDragUntilRelease()
+        {
+            Frame(150f, 120f, false);
+            Assert.Equal("press", Frame(150f, 120f, true));
+            Assert.Equal("grab", Frame(160f, 120f, true));
+            Assert.Equal("grab", Frame(160f, 120f, true));
+            Assert.Equal("link", Frame(160f, 120f, false));
+        }
+
+        [Fact]
+        public void ATopmostHitWithNoBoundParentAppliesTheDefaultCursor()
+        {
+            Frame(150f, 120f, false);
+            Rect("Overlay", _button.transform.parent, 0f, 0f, 800f, 600f);
+
+            Assert.Null(Frame(150f, 121f, false));
+            Assert.Null(_service.ActiveCursorName);
+        }
+
+        [Fact]
+        public void WhileDisabledTheCursorStays()
+        {
+            Frame(700f, 500f, false);
+            _input.SetEnabled(false);
+
+            Assert.Null(Frame(150f, 120f, true));
+        }
+    }
+}
