@@ -26,6 +26,7 @@ namespace Example
             CursorService cursorService = Cursors();
             Views();
             CursorUnderPointer(cursorService);
+            Animations();
         }
 
         static CursorData MakeCursor(string name, int size, float hotSpotX, float hotSpotY)
@@ -183,6 +184,52 @@ namespace Example
             Frame("over the Icon (no custom binding)", 420f, 120f, false);
             input.SetEnabled(false);
             Frame("SetEnabled(false), moved over the Label", 150f, 120f, false);
+        }
+
+        /// <summary>A callback of the game's, each on its own object.</summary>
+        class Cue
+        {
+            readonly string _name;
+
+            public Cue(string name)
+            {
+                _name = name;
+            }
+
+            public void Run()
+            {
+                Console.WriteLine("  callback ran: " + _name);
+            }
+        }
+
+        static void Animations()
+        {
+            Console.WriteLine();
+            Console.WriteLine("== Animation callbacks (job 5)");
+            var open = new AnimationClip { name = "Open", length = 0.5f };
+            var close = new AnimationClip { name = "Close", length = 0.25f };
+            Animator animator = new GameObject("Door").AddComponent<Animator>();
+            animator.runtimeAnimatorController = new RuntimeAnimatorController
+            {
+                animationClips = new[] { open, close },
+                parameters = new[] { new AnimatorControllerParameter { name = "Toggle", type = AnimatorControllerParameterType.Trigger } }
+            };
+            var animations = new AnimationService(Log);
+            Console.WriteLine("IsValidAnimationTrigger(Toggle): " + animations.IsValidAnimationTrigger(animator, "Toggle")
+                + "; IsValidAnimationTrigger(Slam): " + animations.IsValidAnimationTrigger(animator, "Slam"));
+            AnimationClip clip = animations.GetAnimationClip(animator, "Close");
+            Console.WriteLine("GetAnimationClip(Close): " + clip.name + ", " + clip.length + " s");
+
+            Action started = new Cue("Open started").Run;
+            Action completed = new Cue("Open completed").Run;
+            Console.WriteLine("AddAnimationCompletedCallback(Open): " + animations.AddAnimationCompletedCallback(animator, "Open", completed));
+            Console.WriteLine("AddAnimationStartedCallback(Open): " + animations.AddAnimationStartedCallback(animator, "Open", started));
+            Console.WriteLine("Play(Open):");
+            animator.Play("Open");
+            Console.WriteLine("RemoveAnimationCompletedCallback(Open): " + animations.RemoveAnimationCompletedCallback(animator, "Open", completed));
+            Console.WriteLine("Play(Open):");
+            animator.Play("Open");
+            Console.WriteLine("AddAnimationStartedCallback(Slide): " + animations.AddAnimationStartedCallback(animator, "Slide", new Cue("Slide started").Run));
         }
     }
 }

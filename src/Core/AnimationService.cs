@@ -341,6 +341,7 @@ namespace CYDAVIK.UIServices.V1.Core
     #region Helpers
     private void LogFailure(string operation, string message)
     {
+      _logService.ErrorFormat(_errorMsgFormat, operation, message);
     }
     #endregion
   }
