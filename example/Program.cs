@@ -4,6 +4,7 @@
  */
 using System;
 using System.Linq;
+using CYDAVIK.CoroutineServices.V1.Core;
 using CYDAVIK.KrakenIoc.Core.V1;
 using CYDAVIK.KrakenIoc.Core.V1.Interfaces;
 using CYDAVIK.LogServices.Interfaces.V1.Interfaces;
@@ -27,6 +28,7 @@ namespace Example
             Views();
             CursorUnderPointer(cursorService);
             Animations();
+            Screens();
         }
 
         static CursorData MakeCursor(string name, int size, float hotSpotX, float hotSpotY)
@@ -230,6 +232,60 @@ namespace Example
             Console.WriteLine("Play(Open):");
             animator.Play("Open");
             Console.WriteLine("AddAnimationStartedCallback(Slide): " + animations.AddAnimationStartedCallback(animator, "Slide", new Cue("Slide started").Run));
+        }
+
+        static void Device(ScreenService screen, string name, int width, int height, float dpi, ScreenOrientation orientation)
+        {
+            Screen.SetResolution(width, height, true);
+            Screen.dpi = dpi;
+            Screen.orientation = orientation;
+            Console.WriteLine(name + " " + width + "x" + height + " at " + dpi + " dpi: " + screen.GetScreenSizeInInches() + " inches, "
+                + screen.GetDotsPerInch() + " dots per inch, pixel density " + screen.GetPixelDensity().ToString("0.####")
+                + ", form " + screen.GetDeviceForm().Name + ", quality " + screen.GetDeviceQuality().Name);
+        }
+
+        static void Screens()
+        {
+            Console.WriteLine();
+            Console.WriteLine("== Screen metrics, orientation and changes (jobs 6-8)");
+            var coroutines = new GameObject("Coroutines").AddComponent<CoroutineService>();
+            var screen = new ScreenService(coroutines, new DeviceOrientationDataFactory());
+            screen.AddDeviceForm(new DeviceFormFactor(DeviceFormNames.Desktop, 40f));
+            screen.AddDeviceForm(new DeviceFormFactor(DeviceFormNames.Phone, 7f));
+            screen.AddDeviceForm(new DeviceFormFactor(DeviceFormNames.Tablet, 13f));
+            screen.AddDeviceQuality(new DeviceQuality(DeviceQualityNames.SD, 0.05f));
+            screen.AddDeviceQuality(new DeviceQuality(DeviceQualityNames.HD, 0.1f));
+            screen.AddDeviceQuality(new DeviceQuality(DeviceQualityNames.HD2X, 0.2f));
+            screen.AddDeviceQuality(new DeviceQuality(DeviceQualityNames.HD3X, 0.3f));
+            Device(screen, "phone", 1080, 1920, 440f, ScreenOrientation.Portrait);
+            Device(screen, "tablet", 2048, 1536, 264f, ScreenOrientation.LandscapeLeft);
+            Device(screen, "desktop", 1920, 1080, 96f, ScreenOrientation.LandscapeLeft);
+
+            screen.AspectRatioChanged += (sender, e) => Console.WriteLine("  AspectRatioChanged");
+            screen.ScreenSizeChanged += (sender, e) => Console.WriteLine("  ScreenSizeChanged");
+            PlayerLoop.Step();
+            foreach (var size in new[] { (1280, 720), (1280, 720), (1280, 1024) })
+            {
+                Screen.SetResolution(size.Item1, size.Item2, true);
+                Console.WriteLine("frame " + (Time.frameCount + 1) + " at " + size.Item1 + "x" + size.Item2 + ":");
+                PlayerLoop.Step();
+            }
+
+            Screen.SetResolution(1920, 1080, true);
+            Console.WriteLine("frame " + (Time.frameCount + 1) + " at 1920x1080:");
+            PlayerLoop.Step();
+            Console.WriteLine("from " + Screen.orientation + ", SetDeviceOrientationData(CreateVerticalOnly()):");
+            bool completed = false;
+            screen.SetDeviceOrientationData(new DeviceOrientationDataFactory().CreateVerticalOnly(), () => completed = true);
+            for (int i = 0; i < 4; i++)
+            {
+                Console.WriteLine("frame " + (Time.frameCount + 1) + ":");
+                PlayerLoop.Step();
+                var data = screen.GetDeviceOrientationData();
+                Console.WriteLine("  " + data.Orientation + " " + Screen.width + "x" + Screen.height
+                    + ", autorotate left " + data.AutoRotateLeft + " right " + data.AutoRotateRight + " top " + data.AutoRotateTop
+                    + " bottom " + data.AutoRotateBottom + ", onComplete ran: " + completed);
+            }
         }
     }
 }
