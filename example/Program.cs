@@ -9,11 +9,14 @@ using CYDAVIK.KrakenIoc.Core.V1;
 using CYDAVIK.KrakenIoc.Core.V1.Interfaces;
 using CYDAVIK.LogServices.Interfaces.V1.Interfaces;
 using CYDAVIK.LogServices.V1.Core;
+using CYDAVIK.UIServices.V1.Components;
 using CYDAVIK.UIServices.V1.Core;
 using CYDAVIK.UIServices.V1.Exceptions;
 using CYDAVIK.UIServices.V1.Interfaces;
+using CYDAVIK.UIServices.V1.Interfaces.Components.PooledScrollRect;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 namespace Example
@@ -29,6 +32,9 @@ namespace Example
             CursorUnderPointer(cursorService);
             Animations();
             Screens();
+            Grid();
+            PooledList();
+            UIEvents();
         }
 
         static CursorData MakeCursor(string name, int size, float hotSpotX, float hotSpotY)
@@ -286,6 +292,133 @@ namespace Example
                     + ", autorotate left " + data.AutoRotateLeft + " right " + data.AutoRotateRight + " top " + data.AutoRotateTop
                     + " bottom " + data.AutoRotateBottom + ", onComplete ran: " + completed);
             }
+        }
+
+        static void Grid()
+        {
+            Console.WriteLine();
+            Console.WriteLine("== Grid layout (job 12)");
+            RectTransform group = MakeRect("Grid", null, 0f, 0f, 300f, 200f);
+            var grid = group.gameObject.AddComponent<FlexibleGridLayoutGroup>();
+            grid.numColumns = 3;
+            grid.numRows = 2;
+            grid.padding = new RectOffset(10, 10, 10, 10);
+            grid.spacing = new Vector2(5f, 5f);
+            grid.startCorner = FlexibleGridLayoutGroup.Corner.UpperRight;
+            grid.startAxis = FlexibleGridLayoutGroup.Axis.Vertical;
+            for (int i = 0; i < 5; i++)
+            {
+                MakeRect("Cell" + i, group, 0f, 0f, 10f, 10f);
+            }
+            grid.CalculateLayoutInputHorizontal();
+            grid.CalculateLayoutInputVertical();
+            grid.SetLayoutHorizontal();
+            grid.SetLayoutVertical();
+            Console.WriteLine("300x200, 3 columns by 2 rows, padding 10, spacing 5, from the upper right, vertical first:");
+            foreach (RectTransform cell in group)
+            {
+                Console.WriteLine("  " + cell.name + ": left " + cell.offsetMin.x + ", top " + -cell.offsetMax.y + ", size " + cell.rect.size);
+            }
+        }
+
+        /// <summary>The game's list model and item mutator: each item shows the index it stands for.</summary>
+        class NumberList : IPooledScrollRectDataModelProvider, IPooledScrollRectItemMutator
+        {
+            public int NumItems { get; set; }
+
+            public bool MutateItem(GameObject item, int index)
+            {
+                if (index < 0 || index >= NumItems)
+                {
+                    return false;
+                }
+                item.GetComponent<Label>().text = index.ToString();
+                return true;
+            }
+        }
+
+        static PooledScrollRect MakeList(string name, RectTransform itemPrefab, bool bothWays)
+        {
+            RectTransform root = MakeRect(name, null, 0f, 0f, 200f, 300f);
+            var scroll = root.gameObject.AddComponent<ScrollRect>();
+            scroll.horizontal = bothWays;
+            scroll.viewport = MakeRect("Viewport", root, 0f, 0f, 0f, 0f);
+            scroll.viewport.anchorMax = Vector2.one;
+            scroll.viewport.pivot = Vector2.up;
+            scroll.content = MakeRect("Content", scroll.viewport, 0f, 0f, 0f, 0f);
+            scroll.content.pivot = Vector2.up;
+            var list = root.gameObject.AddComponent<PooledScrollRect>();
+            list.ItemPrefab = itemPrefab;
+            list.ItemSpacing = 5f;
+            return list;
+        }
+
+        static string Indices(PooledScrollRect list)
+        {
+            ScrollRect scroll = list.GetComponent<ScrollRect>();
+            return scroll.content.childCount + " items: " + string.Join(" ", scroll.content.Cast<Transform>().Select(t => t.GetComponent<Label>().text));
+        }
+
+        static void PooledList()
+        {
+            Console.WriteLine();
+            Console.WriteLine("== Pooled scroll list (job 13)");
+            RectTransform itemPrefab = MakeRect("Item", null, -1000f, 0f, 200f, 40f);
+            itemPrefab.gameObject.AddComponent<Label>();
+            var model = new NumberList { NumItems = 100 };
+            PooledScrollRect list = MakeList("List", itemPrefab, false);
+            list.ItemMutator = model;
+            list.ModelProvider = model;
+            int instantiated = 0;
+            list.ItemInstantiated += (sender, e) => instantiated++;
+            PlayerLoop.Step();
+            ScrollRect scroll = list.GetComponent<ScrollRect>();
+            Console.WriteLine("started with a 300-high viewport, 40-high items, spacing 5, 100 in the model: " + Indices(list));
+            // At the end the model has no item 100, so the spare item keeps its last index, out of view.
+            foreach (float position in new[] { 0.5f, 0f, 1f })
+            {
+                scroll.normalizedPosition = new Vector2(0f, position);
+                Console.WriteLine("scrolled to " + position + ": " + Indices(list));
+            }
+            scroll.viewport.sizeDelta = new Vector2(0f, 150f);
+            Console.WriteLine("viewport 450 high: " + Indices(list));
+            Console.WriteLine("ItemInstantiated fired " + instantiated + " times");
+
+            MakeList("ListWithoutMutator", itemPrefab, false).ModelProvider = model;
+            PlayerLoop.Step();
+            MakeList("ListBothWays", itemPrefab, true);
+            try
+            {
+                PlayerLoop.Step();
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("ListBothWays: " + e.Message);
+            }
+        }
+
+        static void UIEvents()
+        {
+            Console.WriteLine();
+            Console.WriteLine("== UI behaviour events (job 14)");
+            RectTransform first = MakeRect("FirstCanvas", null, 0f, 0f, 400f, 300f);
+            first.gameObject.AddComponent<Canvas>();
+            CanvasGroup group = first.gameObject.AddComponent<CanvasGroup>();
+            RectTransform second = MakeRect("SecondCanvas", null, 400f, 0f, 400f, 300f);
+            second.gameObject.AddComponent<Canvas>();
+            RectTransform panel = MakeRect("Panel", first, 10f, 10f, 100f, 50f);
+            var adapter = panel.gameObject.AddComponent<UIBehaviourEventAdapter>();
+            adapter.BeforeTransformParentChanged += (sender, e) => Console.WriteLine("  BeforeTransformParentChanged");
+            adapter.TransformParentChanged += (sender, e) => Console.WriteLine("  TransformParentChanged");
+            adapter.RectTransformDimensionsChange += (sender, e) => Console.WriteLine("  RectTransformDimensionsChange");
+            adapter.CanvasGroupChanged += (sender, e) => Console.WriteLine("  CanvasGroupChanged");
+            adapter.CanvasHierarchyChanged += (sender, e) => Console.WriteLine("  CanvasHierarchyChanged");
+            Console.WriteLine("Panel resized to 120x50:");
+            panel.sizeDelta = new Vector2(120f, 50f);
+            Console.WriteLine("FirstCanvas's group faded to 0.5:");
+            group.alpha = 0.5f;
+            Console.WriteLine("Panel moved under SecondCanvas:");
+            panel.SetParent(second, false);
         }
     }
 }

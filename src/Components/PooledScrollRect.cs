@@ -182,7 +182,7 @@ namespace CYDAVIK.UIServices.V1.Components
 		{
 			for(var i = 0; i < numItems; i++)
 			{
-				var childIndex = _scrollRect.content.childCount - 1 - i;
+				var childIndex = _scrollRect.content.childCount - 1;
 				var child = _scrollRect.content.GetChild(childIndex).gameObject;
 				Destroy(child);
 				child.transform.parent = null;
@@ -415,11 +415,11 @@ namespace CYDAVIK.UIServices.V1.Components
 			int itemIndex;
 			if(Mode == ScrollMode.Vertical)
 			{
-				itemIndex = Mathf.RoundToInt(GetContentOffsetY() / (ItemRect.height + ItemSpacing));
+				itemIndex = Mathf.FloorToInt(GetContentOffsetY() / (ItemRect.height + ItemSpacing));
 			}
 			else
 			{
-				itemIndex = Mathf.RoundToInt((-1f * GetContentOffsetX()) / (ItemRect.width + ItemSpacing));
+				itemIndex = Mathf.FloorToInt((-1f * GetContentOffsetX()) / (ItemRect.width + ItemSpacing));
 			}
 
 			return itemIndex;

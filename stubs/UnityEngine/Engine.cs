@@ -9,7 +9,10 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    /// <summary>The engine's frame: Start once, then Update, for each enabled behaviour on an active GameObject.</summary>
+    /// <summary>
+    /// The engine's frame: Start once, then Update, then LateUpdate, for each enabled behaviour on
+    /// an active GameObject. An exception thrown by one of them ends the frame and reaches the caller.
+    /// </summary>
     public static class PlayerLoop
     {
         public static void Step(float deltaTime = 1f / 60f)
@@ -27,11 +30,14 @@ namespace UnityEngine
                     behaviour.Send("Start");
                 }
             }
-            foreach (Behaviour behaviour in behaviours)
+            foreach (string message in new[] { "Update", "LateUpdate" })
             {
-                if (behaviour && behaviour.enabled && behaviour.gameObject.activeInHierarchy)
+                foreach (Behaviour behaviour in behaviours)
                 {
-                    behaviour.Send("Update");
+                    if (behaviour && behaviour.enabled && behaviour.gameObject.activeInHierarchy)
+                    {
+                        behaviour.Send(message);
+                    }
                 }
             }
         }

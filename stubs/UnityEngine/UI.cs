@@ -199,6 +199,8 @@ namespace UnityEngine.UI
         public bool vertical { get; set; } = true;
         public UnityEvent<Vector2> onValueChanged { get; } = new UnityEvent<Vector2>();
 
+        private (Vector3, Vector2, Vector2) _prevData;
+
         /// <summary>
         /// Where the viewport stands over the content, 0 to 1 on each axis (0 is left and bottom).
         /// Setting it moves the content and raises onValueChanged, as a drag does.
@@ -210,8 +212,28 @@ namespace UnityEngine.UI
             {
                 SetNormalizedPosition(value.x, 0);
                 SetNormalizedPosition(value.y, 1);
-                onValueChanged.Invoke(normalizedPosition);
+                RaiseValueChanged();
             }
+        }
+
+        /// <summary>At the end of the frame, a content or viewport moved or resized otherwise raises onValueChanged too.</summary>
+        protected void LateUpdate()
+        {
+            if (content != null && !_prevData.Equals(CurrentData))
+            {
+                RaiseValueChanged();
+            }
+        }
+
+        private (Vector3, Vector2, Vector2) CurrentData
+        {
+            get { return (content.localPosition, content.rect.size, viewport.rect.size); }
+        }
+
+        private void RaiseValueChanged()
+        {
+            _prevData = CurrentData;
+            onValueChanged.Invoke(normalizedPosition);
         }
 
         private float GetNormalizedPosition(int axis)

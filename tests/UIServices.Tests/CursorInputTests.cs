@@ -39,16 +39,6 @@ namespace UIServices.Tests
             _input = container.ResolveWithCategory<CursorInputService>(new GameObject("Input"), null);
         }
 
-        static RectTransform Rect(string name, Transform parent, float x, float y, float width, float height)
-        {
-            var rectTransform = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
-            rectTransform.SetParent(parent, false);
-            rectTransform.anchorMin = rectTransform.anchorMax = rectTransform.pivot = Vector2.zero;
-            rectTransform.anchoredPosition = new Vector2(x, y);
-            rectTransform.sizeDelta = new Vector2(width, height);
-            return rectTransform;
-        }
-
         static string Frame(float x, float y, bool pressed)
         {
             Input.mousePosition = new Vector3(x, y, 0f);
