@@ -215,7 +215,7 @@ namespace CYDAVIK.UIServices.V1.Core
       // only handle cursors when raycast has targets
       if (raycastResults.Count() > 0)
       {
-        // find the bound gameobject at the topmost hit or above it, e.g. a button under its label
+        // find the bound gameobject at the topmost hit or above it, e.g. the button whose label is hit
         GameObject boundGameObject = GetCursorBoundGameObjectInParentRecursive(raycastResults[0].gameObject);
         if (null != boundGameObject)
         {

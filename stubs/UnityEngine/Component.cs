@@ -36,11 +36,6 @@ namespace UnityEngine
             return gameObject.GetComponent(type);
         }
 
-        public T[] GetComponents<T>()
-        {
-            return gameObject.GetComponents<T>();
-        }
-
         /// <summary>The components of that type on this GameObject and every active one below it.</summary>
         public Component[] GetComponentsInChildren(Type type)
         {
@@ -51,25 +46,11 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        private bool _enabled = true;
-
         internal bool _awoken;
 
         internal bool _started;
 
-        public bool enabled
-        {
-            get { return _enabled; }
-            set
-            {
-                if (_enabled != value && gameObject.activeInHierarchy)
-                {
-                    _enabled = value;
-                    Send(value ? "OnEnable" : "OnDisable");
-                }
-                _enabled = value;
-            }
-        }
+        public bool enabled { get; } = true;
 
         /// <summary>Awake once, then OnEnable, when the GameObject becomes active; OnDisable when it stops being so.</summary>
         internal void Activated(bool active)
@@ -81,12 +62,12 @@ namespace UnityEngine
                     _awoken = true;
                     Send("Awake");
                 }
-                if (_enabled && !_destroyed)
+                if (enabled && !_destroyed)
                 {
                     Send("OnEnable");
                 }
             }
-            else if (_enabled && _awoken)
+            else if (enabled && _awoken)
             {
                 Send("OnDisable");
             }

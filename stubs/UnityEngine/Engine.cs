@@ -18,7 +18,6 @@ namespace UnityEngine
         public static void Step(float deltaTime = 1f / 60f)
         {
             Time.frameCount++;
-            Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             List<Behaviour> behaviours = GameObject.All.Where(g => g.activeInHierarchy)
                 .SelectMany(g => g.components.OfType<Behaviour>()).ToList();
@@ -46,7 +45,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
     }
 

@@ -61,10 +61,6 @@ namespace UnityEngine
             {
                 component.gameObject.DestroyComponent(component);
             }
-            else if (!IsNull(obj))
-            {
-                obj._destroyed = true;
-            }
         }
 
         /// <summary>The stand-in loads no scenes, so every object already survives.</summary>
