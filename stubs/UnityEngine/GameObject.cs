@@ -162,12 +162,8 @@ namespace UnityEngine
                 return;
             }
             List<GameObject> subtree = Subtree();
-            if (activeInHierarchy)
-            {
-                subtree.Where(g => g.activeInHierarchy).ToList().ForEach(g => g.Activated(false));
-            }
-            List<Behaviour> behaviours = subtree.SelectMany(g => g.components.OfType<Behaviour>()).ToList();
-            behaviours.Where(b => b._awoken).ToList().ForEach(b => b.Send("OnDestroy"));
+            subtree.Where(g => g.activeInHierarchy).ToList().ForEach(g => g.Activated(false));
+            subtree.SelectMany(g => g.components.OfType<Behaviour>()).Where(b => b._awoken).ToList().ForEach(b => b.Send("OnDestroy"));
             transform.Attach(null);
             foreach (GameObject gameObject in subtree)
             {

@@ -236,23 +236,31 @@ namespace UnityEngine.UI
             onValueChanged.Invoke(normalizedPosition);
         }
 
+        /// <summary>The content's lower or left edge in the viewport's space.</summary>
+        private float ContentMin(int axis)
+        {
+            return ((Vector2)content.localPosition)[axis] + content.rect.position[axis];
+        }
+
+        /// <summary>How much of the content the viewport can't show at once.</summary>
+        private float HiddenLength(int axis)
+        {
+            return content.rect.size[axis] - viewport.rect.size[axis];
+        }
+
         private float GetNormalizedPosition(int axis)
         {
-            float contentMin = ((Vector2)content.localPosition)[axis] + content.rect.position[axis];
             float viewMin = viewport.rect.position[axis];
-            float hiddenLength = content.rect.size[axis] - viewport.rect.size[axis];
-            if (hiddenLength <= 0f)
+            if (HiddenLength(axis) <= 0f)
             {
-                return viewMin > contentMin ? 1f : 0f;
+                return viewMin > ContentMin(axis) ? 1f : 0f;
             }
-            return (viewMin - contentMin) / hiddenLength;
+            return (viewMin - ContentMin(axis)) / HiddenLength(axis);
         }
 
         private void SetNormalizedPosition(float value, int axis)
         {
-            float contentMin = ((Vector2)content.localPosition)[axis] + content.rect.position[axis];
-            float hiddenLength = content.rect.size[axis] - viewport.rect.size[axis];
-            float delta = viewport.rect.position[axis] - value * hiddenLength - contentMin;
+            float delta = viewport.rect.position[axis] - value * HiddenLength(axis) - ContentMin(axis);
             content.anchoredPosition += axis == 0 ? new Vector2(delta, 0f) : new Vector2(0f, delta);
         }
     }
