@@ -194,19 +194,22 @@ namespace Example
             Frame("SetEnabled(false), moved over the Label", 150f, 120f, false);
         }
 
-        /// <summary>A callback of the game's, each on its own object.</summary>
-        class Cue
+        /// <summary>The game's door, whose methods are its animation callbacks.</summary>
+        class Door
         {
-            readonly string _name;
-
-            public Cue(string name)
+            public void Opening()
             {
-                _name = name;
+                Console.WriteLine("  callback ran: Open started");
             }
 
-            public void Run()
+            public void Opened()
             {
-                Console.WriteLine("  callback ran: " + _name);
+                Console.WriteLine("  callback ran: Open completed");
+            }
+
+            public void Closed()
+            {
+                Console.WriteLine("  callback ran: Close completed");
             }
         }
 
@@ -228,16 +231,17 @@ namespace Example
             AnimationClip clip = animations.GetAnimationClip(animator, "Close");
             Console.WriteLine("GetAnimationClip(Close): " + clip.name + ", " + clip.length + " s");
 
-            Action started = new Cue("Open started").Run;
-            Action completed = new Cue("Open completed").Run;
-            Console.WriteLine("AddAnimationCompletedCallback(Open): " + animations.AddAnimationCompletedCallback(animator, "Open", completed));
-            Console.WriteLine("AddAnimationStartedCallback(Open): " + animations.AddAnimationStartedCallback(animator, "Open", started));
+            var door = new Door();
+            Console.WriteLine("AddAnimationCompletedCallback(Open): " + animations.AddAnimationCompletedCallback(animator, "Open", door.Opened));
+            Console.WriteLine("AddAnimationStartedCallback(Open): " + animations.AddAnimationStartedCallback(animator, "Open", door.Opening));
+            Console.WriteLine("AddAnimationCompletedCallback(Close): " + animations.AddAnimationCompletedCallback(animator, "Close", door.Closed));
+            Console.WriteLine("Play(Open), then Play(Close):");
+            animator.Play("Open");
+            animator.Play("Close");
+            Console.WriteLine("RemoveAnimationCompletedCallback(Open): " + animations.RemoveAnimationCompletedCallback(animator, "Open", door.Opened));
             Console.WriteLine("Play(Open):");
             animator.Play("Open");
-            Console.WriteLine("RemoveAnimationCompletedCallback(Open): " + animations.RemoveAnimationCompletedCallback(animator, "Open", completed));
-            Console.WriteLine("Play(Open):");
-            animator.Play("Open");
-            Console.WriteLine("AddAnimationStartedCallback(Slide): " + animations.AddAnimationStartedCallback(animator, "Slide", new Cue("Slide started").Run));
+            Console.WriteLine("AddAnimationStartedCallback(Slide): " + animations.AddAnimationStartedCallback(animator, "Slide", door.Opening));
         }
 
         static void Device(ScreenService screen, string name, int width, int height, float dpi, ScreenOrientation orientation)

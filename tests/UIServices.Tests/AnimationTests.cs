@@ -24,24 +24,6 @@ namespace UIServices.Tests
 
     public class AnimationTests : SceneTest
     {
-        /// <summary>Each callback on its own object, so that their delegates hash apart.</summary>
-        class Callback
-        {
-            readonly List<string> _calls;
-            readonly string _name;
-
-            public Callback(List<string> calls, string name)
-            {
-                _calls = calls;
-                _name = name;
-            }
-
-            public void Run()
-            {
-                _calls.Add(_name);
-            }
-        }
-
         readonly RecordingLog _log = new RecordingLog();
         readonly AnimationService _animations;
         readonly Animator _animator;
@@ -62,6 +44,16 @@ namespace UIServices.Tests
             };
         }
 
+        void Started()
+        {
+            _calls.Add("started");
+        }
+
+        void Completed()
+        {
+            _calls.Add("completed");
+        }
+
         [Fact]
         public void StartedAndCompletedCallbacksFireInOrderWhenTheClipPlays()
         {
@@ -69,8 +61,8 @@ namespace UIServices.Tests
             Assert.False(_animations.IsValidAnimationTrigger(_animator, "Locked"));
             Assert.Equal("Open", _animations.GetAnimationClip(_animator, "Open").name);
 
-            Assert.True(_animations.AddAnimationCompletedCallback(_animator, "Open", new Callback(_calls, "completed").Run));
-            Assert.True(_animations.AddAnimationStartedCallback(_animator, "Open", new Callback(_calls, "started").Run));
+            Assert.True(_animations.AddAnimationCompletedCallback(_animator, "Open", Completed));
+            Assert.True(_animations.AddAnimationStartedCallback(_animator, "Open", Started));
             _animator.Play("Open");
 
             Assert.Equal(new[] { "started", "completed" }, _calls);
@@ -80,7 +72,7 @@ namespace UIServices.Tests
         [Fact]
         public void ARemovedCallbacksEventNoLongerFires()
         {
-            Action started = new Callback(_calls, "started").Run;
+            Action started = Started;
             _animations.AddAnimationStartedCallback(_animator, "Open", started);
 
             Assert.True(_animations.RemoveAnimationStartedCallback(_animator, "Open", started));
@@ -93,9 +85,9 @@ namespace UIServices.Tests
         [Fact]
         public void RemovingACallbackNeverAddedFailsAndLogs()
         {
-            Action never = new Callback(_calls, "never").Run;
+            Action never = Completed;
             Assert.False(_animations.RemoveAnimationCompletedCallback(_animator, "Open", never));
-            _animations.AddAnimationStartedCallback(_animator, "Open", new Callback(_calls, "started").Run);
+            _animations.AddAnimationStartedCallback(_animator, "Open", Started);
             Assert.False(_animations.RemoveAnimationCompletedCallback(_animator, "Open", never));
 
             Assert.Equal(new[]
@@ -108,7 +100,7 @@ namespace UIServices.Tests
         [Fact]
         public void AMissingClipLogsItsName()
         {
-            Assert.False(_animations.AddAnimationCompletedCallback(_animator, "Slide", new Callback(_calls, "slide").Run));
+            Assert.False(_animations.AddAnimationCompletedCallback(_animator, "Slide", Completed));
 
             Assert.Equal(new[] { "Failed to add animation completed callback: Unable to get animation clip named 'Slide'" }, _log.Lines);
         }
