@@ -378,7 +378,6 @@ namespace Example
             PlayerLoop.Step();
             ScrollRect scroll = list.GetComponent<ScrollRect>();
             Console.WriteLine("started with a 300-high viewport, 40-high items, spacing 5, 100 in the model: " + Indices(list));
-            // At the end the model has no item 100, so the spare item keeps its last index, out of view.
             foreach (float position in new[] { 0.5f, 0f, 1f })
             {
                 scroll.normalizedPosition = new Vector2(0f, position);

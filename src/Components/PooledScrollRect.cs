@@ -402,7 +402,7 @@ namespace CYDAVIK.UIServices.V1.Components
 		private void ResetItems()
 		{
 			var numItems = _scrollRect.content.childCount;
-			var firstVisibleIndex = GetFirstVisibleIndex();
+			var firstVisibleIndex = Mathf.Min(GetFirstVisibleIndex(), NumItems - numItems);
 			for(var i = 0; i < numItems; i++)
 			{
 				MoveItemToSiblingIndex(i, i, firstVisibleIndex);

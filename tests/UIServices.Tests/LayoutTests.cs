@@ -115,6 +115,17 @@ namespace UIServices.Tests
         }
 
         [Fact]
+        public void AJumpToTheEndShowsTheModelsLastItemsAndAJumpBackShowsTheItemsInView()
+        {
+            PooledScrollRect list = MakeList(false, true);
+
+            ScrollTo(list, 4200f);
+            Assert.Equal("92 93 94 95 96 97 98 99", Indices(list));
+            ScrollTo(list, 2100f);
+            Assert.Equal("46 47 48 49 50 51 52 53", Indices(list));
+        }
+
+        [Fact]
         public void ScrollingDownRecyclesTheTopItemsAndScrollingUpBringsThemBack()
         {
             PooledScrollRect list = MakeList(false, true);
