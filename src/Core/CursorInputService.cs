@@ -173,11 +173,15 @@ namespace CYDAVIK.UIServices.V1.Core
 
       _raycastResults.Clear();
 
-      // setup pointer position (current selected mouse position)
-      _eventData.position = Input.mousePosition;
+      // a scene may have no event system: then nothing is hit
+      if (null != _eventSystem)
+      {
+        // setup pointer position (current selected mouse position)
+        _eventData.position = Input.mousePosition;
 
-      // use Unitys standard raycast to determine all ui elements - handled by Unitys EventSystem
-      _eventSystem.RaycastAll(_eventData, _raycastResults);
+        // use Unitys standard raycast to determine all ui elements - handled by Unitys EventSystem
+        _eventSystem.RaycastAll(_eventData, _raycastResults);
+      }
 
       // sort results prioritized by depth
       UpdateAndSortResults(_raycastResults);

@@ -199,6 +199,7 @@ namespace CYDAVIK.UIServices.V1.Core
         _customBindings.Remove(gameObject);
         this.UntrackActiveState(gameObject);
         this.UntrackDestruction(gameObject);
+        this.EvaluateActiveBindings();
       }
     }
 
@@ -215,6 +216,8 @@ namespace CYDAVIK.UIServices.V1.Core
         {
           activeTracker = gameObject.AddComponent<ActiveDispatcher>();
         }
+        // An object bound both ways is tracked once, so Unbind's one untrack releases it.
+        activeTracker.ActiveChanged -= this.OnActiveChanged;
         activeTracker.ActiveChanged += this.OnActiveChanged;
       }
     }
@@ -342,6 +345,7 @@ namespace CYDAVIK.UIServices.V1.Core
         {
           destructableTracker = gameObject.AddComponent<DestructableDispatcher>();
         }
+        destructableTracker.Destroyed -= this.OnDestroyed;
         destructableTracker.Destroyed += this.OnDestroyed;
       }
     }

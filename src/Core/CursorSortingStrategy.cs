@@ -11,11 +11,9 @@ namespace CYDAVIK.UIServices.V1.Core
 	    public IEnumerable<RaycastResult> Sort(IEnumerable<RaycastResult> source)
 	    {
 	        return from result in source
-	               from component in result.gameObject.GetComponents<Component>()
 	               select new
 	               {
 	                   result,
-	                   component,
 	               } into e
 	              orderby e.result.sortingOrder descending, e.result.depth descending
 	              select e.result;

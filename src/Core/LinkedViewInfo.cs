@@ -24,9 +24,11 @@ namespace CYDAVIK.UIServices.V1.Core
 	    }
 
         public override bool Equals(object obj) {
-	        if (obj as LinkedViewInfo == null) return false;
+	        LinkedViewInfo other = obj as LinkedViewInfo;
+	        if (other == null) return false;
 
-	        return this.GetHashCode() == ((LinkedViewInfo) obj).GetHashCode();
+	        return ViewControllerType == other.ViewControllerType && ViewType == other.ViewType
+	            && ResolvingContextType == other.ResolvingContextType && ResolvingContainer == other.ResolvingContainer;
 	    }
 
         public override int GetHashCode() {

@@ -90,7 +90,7 @@ namespace CYDAVIK.UIServices.V1.Core
                     return _deviceFormFactors[i];
                 }
             }
-            return _deviceFormFactors[0];
+            return _deviceFormFactors[_deviceFormFactors.Count - 1];
         }
 
        
@@ -141,7 +141,7 @@ namespace CYDAVIK.UIServices.V1.Core
                     return _deviceQualities[i];
                 }
             }
-            return _deviceQualities[0];
+            return _deviceQualities[_deviceQualities.Count - 1];
         }
 
         public void SetDeviceOrientationData(IDeviceOrientationData deviceOrientationData) {
@@ -174,7 +174,11 @@ namespace CYDAVIK.UIServices.V1.Core
             ScreenOrientation oldOrientation = this.GetNormalizedOrientation(Screen.width, Screen.height);
             ScreenOrientation currentOrientation = this.GetNormalizedOrientation(Screen.width, Screen.height);
             Screen.orientation = deviceOrientationData.Orientation;
-            if (Screen.width != Screen.height) {
+            // Turning to the other side of the same shape leaves width and height as they are.
+            bool keepsShape = oldOrientation == ScreenOrientation.Portrait
+                ? deviceOrientationData.Orientation == ScreenOrientation.Portrait || deviceOrientationData.Orientation == ScreenOrientation.PortraitUpsideDown
+                : deviceOrientationData.Orientation == ScreenOrientation.LandscapeLeft || deviceOrientationData.Orientation == ScreenOrientation.LandscapeRight;
+            if (Screen.width != Screen.height && !keepsShape) {
                 // On a non-square screen, wait for the screen size to reflect the new orientation.
                 while (oldOrientation == currentOrientation) {
                     yield return this._coroutineService.WaitForSeconds(0);

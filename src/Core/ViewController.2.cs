@@ -1,7 +1,7 @@
 /*
  * Ties a view's lifetime to overridable hooks: setting up a view subscribes to its Destroyed
- * event, which leads to OnViewDestroy, while Unity destruction and finalization both run
- * Dispose(bool).
+ * event, which leads to OnViewDestroy, while Unity destruction runs Dispose(bool), and
+ * finalization runs it only when the component was never disposed.
  */
 using CYDAVIK.KrakenIoc.Core.V1;
 using CYDAVIK.UIServices.V1.Interfaces;
@@ -54,6 +54,7 @@ namespace CYDAVIK.UIServices.V1.Core
         public void Dispose()
         {
             this.Dispose(true);
+            GC.SuppressFinalize(this);
         }
 
         protected virtual void Dispose(bool isDisposing)

@@ -136,7 +136,9 @@ namespace CYDAVIK.UIServices.V1.Core
 	        }
 	        if (!_viewConfigPaths[type][category].ContainsKey(key)) {
                 _viewConfigPaths[type][category].Add(key, path);
-	        } 
+	        } else {
+	            _viewConfigPaths[type][category][key] = path;
+	        }
 	    }
 
 	    public string GetInjectConfig<T>(string key) where T : IView {

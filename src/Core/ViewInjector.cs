@@ -226,14 +226,15 @@ namespace CYDAVIK.UIServices.V1.Core
 
         /// <summary>
         /// GetFields on a derived type does not return private fields declared by its base types,
-        /// so each base type is queried in turn until object is reached. For a MonoBehaviour view,
-        /// this walk also passes through the Unity base classes.
+        /// so each base type is queried in turn until object is reached, each for the fields it
+        /// declares, so that an inherited field is listed once. For a MonoBehaviour view, this walk
+        /// also passes through the Unity base classes.
         /// </summary>
         private static List<FieldInfo> FindFieldsRecursive(Type type)
         {
             var result = new List<FieldInfo>();
             
-            var fields = type.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+            var fields = type.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
             for(int i = 0; i < fields.Length; i++)
             {
                 if(fields[i].GetCustomAttributes(typeof(ChildReferenceAttribute), true).Length > 0 && !result.Contains(fields[i]))
@@ -265,7 +266,7 @@ namespace CYDAVIK.UIServices.V1.Core
         {
             var result = new List<PropertyInfo>();
             
-            var properties = type.GetProperties(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+            var properties = type.GetProperties(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
             for(int i = 0; i < properties.Length; i++)
             {
                 if (MightHaveInjectAttribute(properties[i]) && properties[i].GetCustomAttributes(typeof(ChildReferenceAttribute), true).Length > 0 && !result.Contains(properties[i]))

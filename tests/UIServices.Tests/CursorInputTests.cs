@@ -2,9 +2,11 @@ using CYDAVIK.KrakenIoc.Core.V1;
 using CYDAVIK.KrakenIoc.Core.V1.Interfaces;
 using CYDAVIK.UIServices.V1.Core;
 using CYDAVIK.UIServices.V1.Interfaces;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace UIServices.Tests
 {
@@ -80,6 +82,31 @@ namespace UIServices.Tests
             _input.SetEnabled(false);
 
             Assert.Null(Frame(150f, 120f, true));
+        }
+
+        [Fact]
+        public void WithNoEventSystemNothingIsHitUntilASceneBringsOne()
+        {
+            _service.SetCursor("grab");
+            Object.Destroy(EventSystem.current.gameObject);
+
+            Assert.Null(Frame(150f, 120f, false));
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            Assert.Equal("link", Frame(150f, 121f, false));
+        }
+
+        [Fact]
+        public void TheSortingStrategyListsEachHitOnceByDescendingSortingOrderThenDepth()
+        {
+            GameObject label = _button.transform.GetChild(0).gameObject;
+            var hits = new[]
+            {
+                new RaycastResult { gameObject = label, depth = 3, sortingOrder = 0 },
+                new RaycastResult { gameObject = _button, depth = 1, sortingOrder = 1 },
+                new RaycastResult { gameObject = _button.transform.parent.gameObject, depth = 2, sortingOrder = 1 },
+            };
+
+            Assert.Equal(new[] { "Canvas", "Button", "Label" }, new CursorSortingStrategy().Sort(hits).Select(h => h.gameObject.name));
         }
     }
 }

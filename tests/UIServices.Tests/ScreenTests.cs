@@ -44,13 +44,13 @@ namespace UIServices.Tests
         }
 
         [Fact]
-        public void ADpiBelow72CountsAs72AndAScreenLargerThanEveryFormFallsBackToTheSmallest()
+        public void ADpiBelow72CountsAs72AndAScreenLargerThanEveryFormFallsBackToTheLargest()
         {
             Screen.dpi = 0f;
 
             Assert.Equal(72f, _screen.GetDotsPerInch());
             Assert.Equal(1920f / 72f, _screen.GetScreenSizeInInches().x, 4);
-            Assert.Equal(DeviceFormNames.Phone, _screen.GetDeviceForm().Name);
+            Assert.Equal(DeviceFormNames.Tablet, _screen.GetDeviceForm().Name);
         }
 
         [Fact]
@@ -69,6 +69,19 @@ namespace UIServices.Tests
             Assert.Equal(ScreenOrientation.Portrait, data.Orientation);
             Assert.False(data.AutoRotateLeft || data.AutoRotateRight);
             Assert.True(data.AutoRotateTop && data.AutoRotateBottom);
+        }
+
+        [Fact]
+        public void TurningToTheOtherLandscapeSideCompletesThoughTheShapeStays()
+        {
+            bool completed = false;
+            _screen.SetDeviceOrientationData(_orientations.Create(ScreenOrientation.LandscapeRight, false, true, false, false), () => completed = true);
+            PlayerLoop.Step();
+            PlayerLoop.Step();
+
+            Assert.True(completed);
+            Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
+            Assert.Equal(1920, Screen.width);
         }
 
         [Fact]

@@ -49,6 +49,10 @@ namespace UIServices.Tests
         [ChildReference("Foot")] public Tag Foot { get; set; }
     }
 
+    public class WidePanelView : PanelView
+    {
+    }
+
     public class PanelController : ViewController<PanelView>
     {
         [Inject] public Settings Settings;
@@ -190,6 +194,18 @@ namespace UIServices.Tests
             Assert.Same(earlier, view.Label);
             Assert.Empty(view.Rows);
             Assert.Empty(view.RowTags);
+        }
+
+        [Fact]
+        public void AChildReferenceInheritedFromTheBaseViewIsFilledOnce()
+        {
+            var rule = new RecordingRule();
+            _injector.AddInjectionRule(rule);
+            _factory.Link<ScopedPanelController, WidePanelView>();
+
+            _factory.Create<ScopedPanelController>(new PanelStrategy().Create(typeof(WidePanelView), null));
+
+            Assert.Equal(new[] { "WidePanelView", "ChildView" }, rule.Views.ConvertAll(v => v.GetType().Name));
         }
 
         [Fact]
