@@ -150,7 +150,12 @@ namespace CYDAVIK.UIServices.V1.Components
 
 		private void OnViewportDimensionsChanged(object sender, EventArgs args)
 		{
-			UpdateNumItems();
+			// Without a mutator or a model there are no items to recount; RecreateItems sizes them
+			// to the viewport once both are set.
+			if(_itemMutator != null && _modelProvider != null)
+			{
+				UpdateNumItems();
+			}
 		}
 
 		private void OnScrollValueChanged(Vector2 contentPosition)

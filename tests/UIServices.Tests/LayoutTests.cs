@@ -70,7 +70,7 @@ namespace UIServices.Tests
         readonly RectTransform _itemPrefab = Rect("Item", null, -1000f, 0f, 200f, 40f);
         int _instantiated;
 
-        PooledScrollRect MakeList(bool horizontal, bool vertical, bool withMutator = true)
+        PooledScrollRect MakeList(bool horizontal, bool vertical, bool withMutator = true, bool withModel = true)
         {
             RectTransform root = Rect("List", null, 0f, 0f, 200f, 300f);
             var scroll = root.gameObject.AddComponent<ScrollRect>();
@@ -85,7 +85,7 @@ namespace UIServices.Tests
             list.ItemPrefab = _itemPrefab;
             list.ItemSpacing = 5f;
             list.ItemMutator = withMutator ? _numbers : null;
-            list.ModelProvider = _numbers;
+            list.ModelProvider = withModel ? _numbers : null;
             list.ItemInstantiated += (sender, e) => _instantiated++;
             PlayerLoop.Step();
             return list;
@@ -150,20 +150,25 @@ namespace UIServices.Tests
         }
 
         [Fact]
-        public void ItWarnsWithoutAMutatorAndRefusesBothOrNoScrollAxes()
+        public void ItWarnsWithoutAMutatorOrModelKeepsNoItemsOnAResizeAndRefusesBothOrNoScrollAxes()
         {
             TextWriter console = Console.Out;
             var output = new StringWriter();
             Console.SetOut(output);
             try
             {
-                Assert.Equal("", Indices(MakeList(false, true, false)));
+                foreach (PooledScrollRect list in new[] { MakeList(false, true, false), MakeList(false, true, true, false) })
+                {
+                    list.GetComponent<ScrollRect>().viewport.sizeDelta = new Vector2(0f, 150f);
+                    Assert.Equal("", Indices(list));
+                }
             }
             finally
             {
                 Console.SetOut(console);
             }
             Assert.Contains("Item mutator is not set", output.ToString());
+            Assert.Contains("Model is not set", output.ToString());
             Assert.Throws<Exception>(() => MakeList(true, true));
             Assert.Throws<Exception>(() => MakeList(false, false));
         }
