@@ -11,12 +11,8 @@ namespace CYDAVIK.UIServices.V1.Core
 	    public IEnumerable<RaycastResult> Sort(IEnumerable<RaycastResult> source)
 	    {
 	        return from result in source
-	               select new
-	               {
-	                   result,
-	               } into e
-	              orderby e.result.sortingOrder descending, e.result.depth descending
-	              select e.result;
+	              orderby result.sortingOrder descending, result.depth descending
+	              select result;
 	    }
 	}
 }
