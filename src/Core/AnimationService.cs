@@ -144,7 +144,7 @@ namespace CYDAVIK.UIServices.V1.Core
         int callbackIndex = listener.AddCallback(callback);
 
         // Return animation event.
-        return new AnimationEvent() { functionName = "OnEvent", intParameter = callbackIndex };
+        return new AnimationEvent() { functionName = AnimationEventListener.EventHandlerMethod, intParameter = callbackIndex };
       }
       return null;
     }
@@ -244,7 +244,7 @@ namespace CYDAVIK.UIServices.V1.Core
                 for (int i = 0, length = animationEvents.Length; i < length; i++)
                 {
                   animationEvent = animationEvents[i];
-                  if ("OnEvent" == animationEvent.functionName
+                  if (AnimationEventListener.EventHandlerMethod == animationEvent.functionName
                     && index == animationEvent.intParameter
                     && animationClip.length == animationEvent.time)
                   {
@@ -306,7 +306,7 @@ namespace CYDAVIK.UIServices.V1.Core
                 for (int i = 0, length = animationEvents.Length; i < length; i++)
                 {
                   animationEvent = animationEvents[i];
-                  if ("OnEvent" == animationEvent.functionName
+                  if (AnimationEventListener.EventHandlerMethod == animationEvent.functionName
                     && index == animationEvent.intParameter
                     && 0.0f == animationEvent.time)
                   {

@@ -131,7 +131,7 @@ namespace CYDAVIK.UIServices.V1.Core
         {
             if (_deviceQualities.Count == 0)
             {
-                AddDeviceQuality(new DeviceQuality("sd", 1));
+                AddDeviceQuality(new DeviceQuality(DeviceQualityNames.SD, 1));
             }
             float pixelDensity = this.GetPixelDensity();
             for (int i = 0; i < _deviceQualities.Count; ++i)
