@@ -482,54 +482,47 @@ namespace CYDAVIK.UIServices.V1.Components
 
 		private RectTransform GetItem(int siblingIndex)
 		{
-			var item = _scrollRect.content.GetChild(siblingIndex).transform as RectTransform;
-			return item;
+			return _scrollRect.content.GetChild(siblingIndex) as RectTransform;
 		}
 
 		private bool ItemOutsideTopBound(int siblingIndex)
 		{
 			var item = GetItem(siblingIndex);
 			var itemTop = -1f * item.offsetMax.y;
-			var outside = GetContentOffsetY() > itemTop + ItemRect.height;
-			return outside;
+			return GetContentOffsetY() > itemTop + ItemRect.height;
 		}
 
 		private bool ItemOutsideBottomBound(int siblingIndex)
 		{
 			var item = GetItem(siblingIndex);
 			var itemBottom = -1f * item.offsetMax.y;
-			var outside = itemBottom > GetContentOffsetY() + _scrollRect.viewport.rect.height;
-			return outside;
+			return itemBottom > GetContentOffsetY() + _scrollRect.viewport.rect.height;
 		}
 
 		private bool ItemOutsideLeftBound(int siblingIndex)
 		{
 			var item = GetItem(siblingIndex);
 			var itemLeft = item.offsetMin.x;
-			var outside = -1f * GetContentOffsetX() > itemLeft + ItemRect.width;
-			return outside;
+			return -1f * GetContentOffsetX() > itemLeft + ItemRect.width;
 		}
 
 		private bool ItemOutsideRightBound(int siblingIndex)
 		{
 			var item = GetItem(siblingIndex);
 			var itemRight = item.offsetMin.x;
-			var outside = itemRight + GetContentOffsetX() > _scrollRect.viewport.rect.width;
-			return outside;
+			return itemRight + GetContentOffsetX() > _scrollRect.viewport.rect.width;
 		}
 
 		private float GetContentOffsetX()
 		{
-			var contentOffsetX = _scrollRect.content.localPosition.x
-			                     - _scrollRect.content.pivot.x * _scrollRect.content.rect.width;
-			return contentOffsetX;
+			return _scrollRect.content.localPosition.x
+			       - _scrollRect.content.pivot.x * _scrollRect.content.rect.width;
 		}
 
 		private float GetContentOffsetY()
 		{
-			var contentOffsetY = _scrollRect.content.localPosition.y
-			                     + (1f - _scrollRect.content.pivot.y) * _scrollRect.content.rect.height;
-			return contentOffsetY;
+			return _scrollRect.content.localPosition.y
+			       + (1f - _scrollRect.content.pivot.y) * _scrollRect.content.rect.height;
 		}
 
 		#endregion

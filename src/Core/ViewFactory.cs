@@ -81,7 +81,7 @@ namespace CYDAVIK.UIServices.V1.Core
 	        _viewInjector.Inject(resolvingContainer, this, typeof(TView), view, null);
 		
 		    view.Init();
-	        TController viewController = (TController)resolvingContainer.ResolveWithCategory<TController>(view.GameObject,
+	        TController viewController = resolvingContainer.ResolveWithCategory<TController>(view.GameObject,
 		        viewControllerCategory);
 	        viewController.OnViewSetup(view);
 
