@@ -140,11 +140,11 @@ namespace CYDAVIK.UIServices.V1.Core
           listener = animator.gameObject.AddComponent<AnimationEventListener>();
         }
 
-        // Add the callback to the listener and record the index.
-        int callbackIndex = listener.AddCallback(callback);
+        // Add the callback to the listener and record its key.
+        int callbackKey = listener.AddCallback(callback);
 
         // Return animation event.
-        return new AnimationEvent() { functionName = AnimationEventListener.EventHandlerMethod, intParameter = callbackIndex };
+        return new AnimationEvent() { functionName = AnimationEventListener.EventHandlerMethod, intParameter = callbackKey };
       }
       return null;
     }
@@ -230,8 +230,8 @@ namespace CYDAVIK.UIServices.V1.Core
         if (null != listener)
         {
           // Attempt to remove callback from listener.
-          int index = listener.RemoveCallback(callback);
-          if (-1 != index)
+          int callbackKey = listener.RemoveCallback(callback);
+          if (-1 != callbackKey)
           {
             // Attempt to remove animation event from animation clip.
             if (!string.IsNullOrEmpty(animationName))
@@ -245,7 +245,7 @@ namespace CYDAVIK.UIServices.V1.Core
                 {
                   animationEvent = animationEvents[i];
                   if (AnimationEventListener.EventHandlerMethod == animationEvent.functionName
-                    && index == animationEvent.intParameter
+                    && callbackKey == animationEvent.intParameter
                     && animationClip.length == animationEvent.time)
                   {
                     List<AnimationEvent> remainingAnimationEvents = new List<AnimationEvent>(animationEvents);
@@ -292,8 +292,8 @@ namespace CYDAVIK.UIServices.V1.Core
         if (null != listener)
         {
           // Attempt to remove callback from listener.
-          int index = listener.RemoveCallback(callback);
-          if (-1 != index)
+          int callbackKey = listener.RemoveCallback(callback);
+          if (-1 != callbackKey)
           {
             // Attempt to remove animation event from animation clip.
             if (!string.IsNullOrEmpty(animationName))
@@ -307,7 +307,7 @@ namespace CYDAVIK.UIServices.V1.Core
                 {
                   animationEvent = animationEvents[i];
                   if (AnimationEventListener.EventHandlerMethod == animationEvent.functionName
-                    && index == animationEvent.intParameter
+                    && callbackKey == animationEvent.intParameter
                     && 0.0f == animationEvent.time)
                   {
                     List<AnimationEvent> remainingAnimationEvents = new List<AnimationEvent>(animationEvents);
